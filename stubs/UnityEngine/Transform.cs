@@ -25,7 +25,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform value)
+		internal void SetParent(Transform value)
 		{
 			if (_parent != null)
 			{
