@@ -75,7 +75,7 @@ public static class GameScene
 		float end = 300f * count;
 		var area = gate
 			? Box("Parking Area", level.transform, new Vector3(0f, altitude, end + 300f), new Vector3(80f, 80f, 20f), true)
-			: Box("Parking Area", level.transform, new Vector3(0f, 15f, end + 450f), new Vector3(200f, 30f, 700f), true);
+			: Box("Parking Area", level.transform, new Vector3(0f, 15f, end + 350f), new Vector3(200f, 30f, 700f), true);
 		area.tag = TagManager.parkingArea;
 		for (int car = 0; car < 3; car++)
 		{
@@ -116,6 +116,8 @@ public static class GameScene
 		var root = Make("UI Root", null, Vector3.zero);
 		gui = root.AddComponent<GUIController>();
 		root.AddComponent<UIRoot>();
+		// A rewarded video credits a pack of 3 crash protections.
+		gui.currentRewardType = GUIController.RewardType.PROTECTIONS;
 		gui.rewardValue = 3;
 
 		var ride = Panel(root, "Panel - Choose Ride", PanelAnimation.AnimationDirections.right, out gui.panelChooseRide);
@@ -146,7 +148,7 @@ public static class GameScene
 		gui.levelGrid = Make("Grid", levels, Vector3.zero).transform;
 		for (int i = 1; i <= 12; i++)
 		{
-			var cell = Button("Level " + i.ToString("00"), gui.levelGrid, gui.SelectLevel);
+			var cell = Button("Button - Level " + i.ToString("00"), gui.levelGrid, gui.SelectLevel);
 			Label("Label - number", cell.transform, i.ToString());
 			var info = Make("Info", cell.transform, Vector3.zero).transform;
 			Label("Label - score", info, "0");
@@ -207,8 +209,8 @@ public static class GameScene
 		gui.smallLevel = Label("Label - Small Level", game, "");
 		Label("Label - Time", game, "00:00").gameObject.AddComponent<Timer>();
 		Button("Button - Pause", game, gui.Pause);
-		Make("Button - Left", game, Vector3.zero).AddComponent<TurnButtons>().turnDirection = TurnButtons.TurnDirections.left;
-		Make("Button - Right", game, Vector3.zero).AddComponent<TurnButtons>().turnDirection = TurnButtons.TurnDirections.right;
+		Sprite("Button - Left", game).AddComponent<TurnButtons>().turnDirection = TurnButtons.TurnDirections.left;
+		Sprite("Button - Right", game).AddComponent<TurnButtons>().turnDirection = TurnButtons.TurnDirections.right;
 		gui.progressBar = Make("Progress Bar", game, Vector3.zero);
 		gui.progressBarValue = Sprite("Fill", gui.progressBar.transform).GetComponent<UISprite>();
 		gui.parkingSpeedLabel = Label("Label - Speed", gui.progressBar.transform, "");

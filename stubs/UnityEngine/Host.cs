@@ -152,7 +152,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Debug.LogError(e.ToString());
+				LogException(e);
 				more = false;
 			}
 			if (!more)
@@ -303,6 +303,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Logs an exception in a message with the method it came from, and play goes on, as in Unity.</summary>
+		static void LogException(Exception e)
+		{
+			MethodBase where = new System.Diagnostics.StackTrace(e).GetFrame(0).GetMethod();
+			Debug.LogError(e.GetType().Name + " in " + where.DeclaringType.Name + "." + where.Name + ": " + e.Message);
+		}
+
 		/// <summary>Calls a message by name on one behaviour, private ones too, as Unity does; false when it has none.</summary>
 		internal static bool Call(MonoBehaviour target, string name, object value)
 		{
@@ -333,7 +340,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogError(e.InnerException.ToString());
+				LogException(e.InnerException);
 			}
 			return true;
 		}
