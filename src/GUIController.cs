@@ -209,7 +209,9 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 	void Update()
 	{
-
+		// The device back key runs the action of the screen that is shown.
+		if( Input.GetKeyDown(KeyCode.Escape) )
+			Back();
 	}
 
 	void Back()
@@ -437,7 +439,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 	public void PrepareLevelSelection()
 	{
-		for(int i = 1; i < levels.Count; i++){
+		for(int i = 0; i < levels.Count; i++){
 
 			if(GameManager.instance.levelsUnlocked[GameManager.instance.selectedCar][i] == 1){
 				

@@ -135,11 +135,8 @@ public class GameManager : SingletonBehaviour<GameManager>
 			
 			
 			unlockedCars = PlayerPrefsX.GetIntArray("UnlockedCars", 0, 3);
-			// Only car 0 is kept unlocked at launch; saved unlocks for cars 1 and 2 are
-			// overwritten in memory.
+			// Car 0 is always unlocked; the saved unlocks of cars 1 and 2 are kept.
 			unlockedCars[0] = 1;
-			unlockedCars[1] = 0;
-			unlockedCars[2] = 0;
 			
 			inGame = false;
 			

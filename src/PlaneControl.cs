@@ -141,10 +141,10 @@ public class PlaneControl : BaseVehicle
             {
                 if (Vector3.Distance(transform.position, maxRangeBlocker.mapCenterOffset) > maxRangeBlocker.maxRange)
                 {
-                    // Out-of-range drain happens after the time-based value is set, so it only
-                    // lowers fuel for this frame's checks; the next frame recomputes from
-                    // currentFuelTime.
+                    // The drain is taken from the time left too, so it lasts when the next frame
+                    // recomputes fuel from currentFuelTime.
                     fuel = Mathf.Clamp01(fuel - Time.deltaTime * 0.07f); //slowly reduct fuel value if log too far from center of the map
+                    currentFuelTime -= Time.deltaTime * 0.07f * fuelTime;
                 }
             }
 
