@@ -76,5 +76,7 @@ public class PluginsConfiguration
         {ShopItems.removeAds, "remove_ads_free"},
         {ShopItems.protection, "crash_protection_free"},
         {ShopItems.unlockLevel, "levels_free"},
+        {ShopItems.unlockCar, "cars_free"},
+        {ShopItems.unlimitedProtection, "unlimited_protection_free"},
     };
 }

@@ -53,12 +53,13 @@ public class ShopButtons : MonoBehaviour
 	
 	void BuyProduct()
 	{
-        if (product==PluginsConfiguration.ShopItems.unlockLevel) 
-		{
-        }
-		else if (product==PluginsConfiguration.ShopItems.protection ) 
+        if (product==PluginsConfiguration.ShopItems.protection ) 
 		{
 			SingletonBehaviour<AdsManager>.instance.ShowAd(AdsManager.AdPlacement.RewardCrashProtection);
+		}
+		else
+		{
+			BillingStore.Purchase(PluginsConfiguration.shopProductsAndroid[product], OnPurchaseCompleted);
 		}
 	}
 	

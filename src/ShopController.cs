@@ -28,7 +28,7 @@ public class ShopController : SingletonBehaviour<ShopController>
     #region Restore purchases
     public void RestorePurchases()
     {
-        
+        BillingStore.Restore(RestorePurchasesCompleted);
     }
 
 	void RestorePurchasesCompleted (string productId) 

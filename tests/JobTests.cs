@@ -46,7 +46,7 @@ public class JobTests
 	public void UnlockedMissionStartsARound()
 	{
 		string[] s = Play.Run(Play.NewPrefs(), "tap Car 0", "tap Button - Level 03", "tap Button - Level 01");
-		Assert.StartsWith("[Panel - Levels]", s[2]);
+		Assert.StartsWith("Store: levels_free not paid\n[Panel - Levels]", s[2]);
 		Assert.Contains("[Panel - Game]\n  Label - Level \"LEVEL 01\"\n", s[3]);
 		Assert.Contains("Plane flying: position (0.0, 60.0, 0.0) speed 0.0 throttle 24.0 fuel 1.00 next Checkpoint 1", s[3]);
 	}
