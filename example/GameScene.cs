@@ -127,11 +127,11 @@ public static class GameScene
 			int i = car;
 			var button = Button("Car " + i, ride, () =>
 			{
-				// A visible lock lies over the ride and catches the press.
+				// A visible lock lies over the ride and catches the press: its video rewards car rewardValue.
 				if (gui.carLock[i].activeSelf)
 				{
 					gui.rewardValue = i;
-					gui.ShowVideoPanel(i == 1 ? GUIController.RewardType.CAR1 : GUIController.RewardType.CAR2);
+					gui.ShowVideoPanel(GUIController.RewardType.CAR1);
 					return;
 				}
 				gm.selectedCar = i;

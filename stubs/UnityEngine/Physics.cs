@@ -147,11 +147,6 @@ namespace UnityEngine
 			torque += rotation * new Vector3(x, y, z);
 		}
 
-		public void AddRelativeTorque(Vector3 t)
-		{
-			AddRelativeTorque(t.x, t.y, t.z);
-		}
-
 		/// <summary>Pushes away from the centre, less with distance, nothing past the radius.</summary>
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
 		{
