@@ -168,29 +168,13 @@ namespace UnityEngine
 
 		static void Broadcast(string message)
 		{
-			foreach (Behaviour b in LiveBehaviours())
+			foreach (Behaviour b in LiveBehaviours(objects))
 			{
 				if (b.live && b.started && b is MonoBehaviour)
 				{
 					Call((MonoBehaviour)b, message, null);
 				}
 			}
-		}
-
-		internal static List<Behaviour> LiveBehaviours()
-		{
-			var live = new List<Behaviour>();
-			foreach (GameObject go in objects)
-			{
-				foreach (Component c in go.components)
-				{
-					if (c is Behaviour && ((Behaviour)c).live)
-					{
-						live.Add((Behaviour)c);
-					}
-				}
-			}
-			return live;
 		}
 
 		static void RunStarts()
@@ -259,20 +243,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static List<Behaviour> Behaviours(GameObject go, bool liveOnly)
+		/// <summary>The behaviours on these objects that have had OnEnable and not OnDisable.</summary>
+		internal static List<Behaviour> LiveBehaviours(IEnumerable<GameObject> gameObjects)
 		{
-			var found = new List<Behaviour>();
-			foreach (GameObject g in Tree(go))
-			{
-				foreach (Component c in g.components)
-				{
-					if (c is Behaviour && (!liveOnly || ((Behaviour)c).live))
-					{
-						found.Add((Behaviour)c);
-					}
-				}
-			}
-			return found;
+			return gameObjects.SelectMany(g => g.components).OfType<Behaviour>().Where(b => b.live).ToList();
 		}
 
 		internal static List<GameObject> Tree(GameObject go)
@@ -287,7 +261,7 @@ namespace UnityEngine
 
 		internal static void DestroyTree(GameObject go)
 		{
-			foreach (Behaviour b in Behaviours(go, true))
+			foreach (Behaviour b in LiveBehaviours(Tree(go)))
 			{
 				Deactivate(b);
 			}

@@ -226,7 +226,7 @@ namespace UnityEngine
 			}
 			if (!value)
 			{
-				var live = Host.Behaviours(this, true);
+				var live = Host.LiveBehaviours(Host.Tree(this));
 				active = false;
 				foreach (Behaviour b in live)
 				{
