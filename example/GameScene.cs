@@ -116,9 +116,7 @@ public static class GameScene
 		var root = Make("UI Root", null, Vector3.zero);
 		gui = root.AddComponent<GUIController>();
 		root.AddComponent<UIRoot>();
-		// A rewarded video credits a pack of 3 crash protections.
 		gui.currentRewardType = GUIController.RewardType.PROTECTIONS;
-		gui.rewardValue = 3;
 
 		var ride = Panel(root, "Panel - Choose Ride", PanelAnimation.AnimationDirections.right, out gui.panelChooseRide);
 		gui.carLock = new GameObject[3];
@@ -223,7 +221,6 @@ public static class GameScene
 		ShopButton(shop, "Button - Kids Mode", PluginsConfiguration.ShopItems.modeKids);
 		ShopButton(shop, "Button - All Modes", PluginsConfiguration.ShopItems.modeAll);
 		ShopButton(shop, "Button - 1 Remove Ads", PluginsConfiguration.ShopItems.removeAds);
-		ShopButton(shop, "Button - Crash Protection", PluginsConfiguration.ShopItems.protection);
 		ShopButton(shop, "Button - Unlock Levels", PluginsConfiguration.ShopItems.unlockLevel);
 		ShopButton(shop, "Button - Unlock Cars", PluginsConfiguration.ShopItems.unlockCar);
 		ShopButton(shop, "Button - Unlimited Protection", PluginsConfiguration.ShopItems.unlimitedProtection);

@@ -78,6 +78,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 	delegate void VoidDelegate();
 	VoidDelegate backAction;
+	VoidDelegate menuBackAction;
 
 	bool adForContinue;
 
@@ -291,6 +292,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 		AnimatePanel(panelShop);
 
+		menuBackAction = backAction;
 		backAction = LeaveShop;
 	}
 
@@ -301,6 +303,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelShop.SetActive(false);
 		currentMenu.SetActive(true);
 		AnimatePanel(currentMenu);
+		backAction = menuBackAction;
 	}
 
 	public void EnterSettings()
@@ -311,6 +314,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 		AnimatePanel(panelSettings);
 
+		menuBackAction = backAction;
 		backAction = LeaveSettings;
 	}
 
@@ -318,6 +322,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		currentMenu.SetActive(true);
 		AnimatePanel(currentMenu);
+		backAction = menuBackAction;
 	}
 
 
@@ -955,6 +960,8 @@ public class GUIController : SingletonBehaviour<GUIController>
 			new ShopButtons(){product = PluginsConfiguration.ShopItems.unlockLevel}.PromtProduct();
 			break;
 		case RewardType.PROTECTIONS:
+			// A video gives the pack of 3 that the protection item's description names.
+			rewardValue = 3;
 			CancelContinue();
 			break;
 		};
@@ -979,6 +986,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 			GameManager.instance.unlockedCars[rewardValue] = 1;
 			PlayerPrefsX.SetIntArray("UnlockedCars",GameManager.instance.unlockedCars);
 			panelVideoUnlockCars.SetActive(false);
+			carLock[rewardValue].SetActive(false);
 			break;
 		case RewardType.PROTECTIONS:
 			//free protection for current game mode

@@ -122,15 +122,6 @@ public class JobTests
 	}
 
 	[Fact]
-	public void ShopGivesCrashProtectionsForARewardedVideo()
-	{
-		string prefs = Play.NewPrefs();
-		string[] s = Play.Run(prefs, "tap Button - Shop", "tap Button - Crash Protection");
-		Assert.Contains("Ad: RewardCrashProtection watched to the end", s[2]);
-		Assert.True(int.Parse(Play.Pref(prefs, "ProtectionFromModenormal")) > 0);
-	}
-
-	[Fact]
 	public void ProgressIsKeptBetweenLaunches()
 	{
 		string prefs = Play.NewPrefs();

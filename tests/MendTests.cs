@@ -27,8 +27,27 @@ public class MendTests
 	public void UnlockedCarStaysUnlockedAfterARelaunch()
 	{
 		string prefs = Play.NewPrefs();
-		Play.Run(prefs, "tap Car 1");
+		string[] s = Play.Run(prefs, "tap Car 1", "tap Car 1");
+		Assert.Contains("  Car 0\n  Car 1\n  Car 2, Lock\n", s[1]);
+		Assert.StartsWith("[Panel - Levels]", s[2]);
 		Assert.Contains("  Car 0\n  Car 1\n  Car 2, Lock\n", Play.Run(prefs)[0]);
+	}
+
+	[Fact]
+	public void BackKeyAfterSettingsOrTheShopDoesTheMenusOwnAction()
+	{
+		string[] s = Play.Run(Play.NewPrefs(), "tap Car 0", "tap Button - Level 01", "tap Button - Pause", "tap Button - Shop", "tap Button - Back", "back",
+			"tap Button - Pause", "tap Button - Menu", "tap Button - Settings", "tap Button - Back", "back", "tap Car 0");
+		Assert.StartsWith("[Panel - Game]", s[6]);
+		Assert.Equal(12, s.Length);
+	}
+
+	[Fact]
+	public void ProtectionVideoAfterALockedMissionResumesTheRound()
+	{
+		string[] s = Play.Run(Play.NewPrefs(), "tap Car 0", "tap Button - Level 02", "tap Button - Level 01", "touch 2 960 0", "wait 6",
+			"touch 2 1280 360", "tap Button - Watch Video", "wait 2");
+		Assert.Contains("Plane flying", s[8]);
 	}
 
 	[Fact]
