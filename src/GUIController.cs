@@ -688,6 +688,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		}
 		else{
 			panelGame.SetActive(false);
+			panelContinue.SetActive(true);
 
 			// When protections remain, one is spent right away, so the continue screen only
 			// animates in after the game has already resumed.
@@ -742,6 +743,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		backAction = null;
 
 		panelBuyContinue.SetActive(false);
+		panelContinue.SetActive(true);
 
 		if(GameManager.instance.crashProtectionsFromMode > 0)
 			UseContinue();

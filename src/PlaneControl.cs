@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Player plane: touch, mouse or keyboard steering, a timed fuel budget, crash handling and respawn
@@ -188,8 +189,8 @@ public class PlaneControl : BaseVehicle
         } 
             
         // lastThrotle was stored at the top of Update, before any change this frame, so the
-        // acceleration factor compares against the previous frame's result.
-        throtle = Mathf.Lerp(throtle, desiredThrotle, Time.deltaTime * 0.5f * ((lastThrotle < throtle) ? acceleration  : 1f));
+        // acceleration factor applies while the throttle rises toward desiredThrotle.
+        throtle = Mathf.Lerp(throtle, desiredThrotle, Time.deltaTime * 0.5f * ((lastThrotle < desiredThrotle) ? acceleration  : 1f));
         
         
         // Forced to zero after the lerp so running dry overrides any steering input.
@@ -451,23 +452,23 @@ public class PlaneControl : BaseVehicle
 
     /// <summary>
     /// A negative trail time drops existing trail points for one frame so the respawn jump leaves
-    /// no streak; only the last trail's time is restored to all.
+    /// no streak; each trail then gets its own time back.
     /// </summary>
     IEnumerator ResetTrails()
     {
-        float defaultTime = 0;
+        Dictionary<TrailRenderer, float> defaultTimes = new Dictionary<TrailRenderer, float>();
 
         foreach (TrailRenderer trail in GetComponentsInChildren<TrailRenderer>())
         {
-            defaultTime = trail.time;
+            defaultTimes[trail] = trail.time;
             trail.time = -1;
         }
 
         yield return new WaitForEndOfFrame();
 
-        foreach (TrailRenderer trail in GetComponentsInChildren<TrailRenderer>())
+        foreach (KeyValuePair<TrailRenderer, float> trail in defaultTimes)
         {
-            trail.time = defaultTime;
+            trail.Key.time = trail.Value;
         }
     }
 
@@ -491,9 +492,10 @@ public class PlaneControl : BaseVehicle
         // forward.
         SingletonBehaviour<ParkingArea>.instance.BackOneCheckpoint();
 
-        rigidbody.MovePosition(SingletonBehaviour<ParkingArea>.instance.CurrentCheckpoint().position - SingletonBehaviour<ParkingArea>.instance.CurrentCheckpoint().forward * respawnOffset);
+        Vector3 respawnPosition = SingletonBehaviour<ParkingArea>.instance.CurrentCheckpoint().position - SingletonBehaviour<ParkingArea>.instance.CurrentCheckpoint().forward * respawnOffset;
+        rigidbody.MovePosition(respawnPosition);
         // Transform is set too because MovePosition applies only at the next physics step.
-        transform.position = rigidbody.position;
+        transform.position = respawnPosition;
         transform.forward = SingletonBehaviour<ParkingArea>.instance.CurrentCheckpoint().forward;
 
         virtualHeadingPoint = transform.position + (Quaternion.LookRotation(transform.forward, Vector3.up) * headingPointOffset) + transform.forward * 30f;

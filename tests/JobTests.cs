@@ -181,6 +181,19 @@ public class GameRuleTests
 	}
 
 	[Fact]
+	public void WithNoVideoClosingTheBuyContinueShowsTheContinuePanel()
+	{
+		game.StartMission(0);
+		game.gm.ShowContinue(true);
+		InProcessGame.Frames(0.1f);
+		game.gui.VideoNotAvailable(true);
+		InProcessGame.Press("Button - Close");
+		InProcessGame.Press("Button - Close");
+		Assert.False(game.gui.panelBuyContinue.activeSelf);
+		Assert.True(game.gui.panelContinue.activeSelf);
+	}
+
+	[Fact]
 	public void LoaderLoadsItsLevelAfterTwoSecondsAndTheMenuModelSpinsWhileTimeIsStopped()
 	{
 		Host.RegisterScene(7, () => new GameObject("Loader").AddComponent<Loader>());
