@@ -548,12 +548,12 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 			summaryScore.text = GameManager.instance.levelScores[GameManager.instance.selectedCar][GameManager.instance.currentLevel].ToString();
 			// Times are shown as mm:ss, so hours are dropped; 3725 seconds shows as 02:05.
-			summaryBestTime.text = TimeSpan.FromSeconds( (double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel] ).Minutes.ToString("00") 
-				+ ":" + TimeSpan.FromSeconds((double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
-			summaryTime.text = TimeSpan.FromSeconds( (double)timer.guiTime ).Minutes.ToString("00") 
-				+ ":" + TimeSpan.FromSeconds((double)timer.guiTime).Seconds.ToString("00");
-			summaryTargetTime.text = TimeSpan.FromSeconds( (double)GameManager.instance.targetTimes[GameManager.instance.currentLevel] ).Minutes.ToString("00") 
-				+ ":" + TimeSpan.FromSeconds((double)GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
+			summaryBestTime.text = TimeSpan.FromSeconds( GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel] ).Minutes.ToString("00") 
+				+ ":" + TimeSpan.FromSeconds(GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
+			summaryTime.text = TimeSpan.FromSeconds( timer.guiTime ).Minutes.ToString("00") 
+				+ ":" + TimeSpan.FromSeconds(timer.guiTime).Seconds.ToString("00");
+			summaryTargetTime.text = TimeSpan.FromSeconds( GameManager.instance.targetTimes[GameManager.instance.currentLevel] ).Minutes.ToString("00") 
+				+ ":" + TimeSpan.FromSeconds(GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
 			
 			summaryLevel.text = "MISSION " + (GameManager.instance.currentLevel+1).ToString();
 			
@@ -571,10 +571,10 @@ public class GUIController : SingletonBehaviour<GUIController>
 		} else {
 				currentMenu = panelSummaryFailed;
 		
-				summaryFailedBestTime.text = TimeSpan.FromSeconds( (double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel] ).Minutes.ToString("00") 
-			+ ":" + TimeSpan.FromSeconds((double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
-				summaryFailedTargetTime.text = TimeSpan.FromSeconds( (double)GameManager.instance.targetTimes[GameManager.instance.currentLevel] ).Minutes.ToString("00") 
-			+ ":" + TimeSpan.FromSeconds((double)GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
+				summaryFailedBestTime.text = TimeSpan.FromSeconds( GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel] ).Minutes.ToString("00") 
+			+ ":" + TimeSpan.FromSeconds(GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
+				summaryFailedTargetTime.text = TimeSpan.FromSeconds( GameManager.instance.targetTimes[GameManager.instance.currentLevel] ).Minutes.ToString("00") 
+			+ ":" + TimeSpan.FromSeconds(GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
 			
 				summaryFailedLevel.text = "MISSION " + (GameManager.instance.currentLevel+1).ToString();
 				

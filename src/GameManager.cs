@@ -56,9 +56,9 @@ public class GameManager : SingletonBehaviour<GameManager>
 	public AudioClip musicSound;
 	public AudioClip winSound;
 	
-	[RangeAttribute(0f, 1f)]
+	[Range(0f, 1f)]
 	public float musicVolumeMenu = 1f;
-	[RangeAttribute(0f, 1f)]
+	[Range(0f, 1f)]
 	public float musicVolumeInGame = 1f;
 	
 	private AudioSource musicSource;
@@ -102,7 +102,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 			
 			DontDestroyOnLoad(instance);
 			
-			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			
 			settings = new GameSettings();
 			settings.Init();
@@ -217,7 +217,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 	
 	public bool IsCarUnlocked(int n)
 	{
-		return unlockedCars[n] == 1 ? true : false;
+		return unlockedCars[n] == 1;
 	}
 	
 	public void UnlockMode(GameModes mode)
@@ -249,11 +249,11 @@ public class GameManager : SingletonBehaviour<GameManager>
 		case GameModes.normal:
 			return true;
 		case GameModes.baby:
-			return modesUnlocked[0] ? true : false;
+			return modesUnlocked[0];
 		case GameModes.kids:
-			return modesUnlocked[1] ? true : false;
+			return modesUnlocked[1];
 		case GameModes.fun:
-			return modesUnlocked[2] ? true : false;
+			return modesUnlocked[2];
 		}
 		
 		return false;

@@ -235,7 +235,7 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 				if(SingletonBehaviour<VehicleManager>.instance.vehicleType == VehicleManager.VehicleTypes.cars || SingletonBehaviour<VehicleManager>.instance.vehicleType == VehicleManager.VehicleTypes.boats)
 				{
 					// For cars and boats, any throttle counts as input and blocks the win.
-					inputActive = SingletonBehaviour<TouchSteering>.instance.gasValue != 0f ? true : false;
+					inputActive = SingletonBehaviour<TouchSteering>.instance.gasValue != 0f;
 				}
 				else if(SingletonBehaviour<VehicleManager>.instance.vehicleType == VehicleManager.VehicleTypes.choppers || SingletonBehaviour<VehicleManager>.instance.vehicleType == VehicleManager.VehicleTypes.planes)
 				{
