@@ -870,7 +870,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 	}
 
 	void HandleonRVShowFailEvent(string obj) {
-		MobileNativeMessage message = new MobileNativeMessage( "NOT AVAILABLE", "Sorry, there are no videos to view in your location." );
+		new MobileNativeMessage( "NOT AVAILABLE", "Sorry, there are no videos to view in your location." );
 	}
 
 	void OnDisable() {

@@ -100,7 +100,7 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 			}
 			
 			vehicleGhosts.Sort(delegate(GameObject x, GameObject y) {
-							return string.Compare(x.gameObject.name, y.gameObject.name);
+							return string.Compare(x.name, y.name);
 						});
 			
 			// The ghost picked by selectedCar index needs at least that many children, in name
@@ -187,7 +187,7 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 	
 	public Transform CurrentCheckpoint()
 	{
-		return checkpoints[checkpointIdx].transform;
+		return checkpoints[checkpointIdx];
 	}
 
 	private void Update()
