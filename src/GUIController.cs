@@ -287,7 +287,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		
 		panelShop.SetActive(true);
-		_SetRemoveAdsPaid();
+		HideRemoveAdsIfPaid();
 
 
 		AnimatePanel(panelShop);
@@ -483,10 +483,10 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 		
 		backAction = Resume;
-		_SetRemoveAdsPaid();
+		HideRemoveAdsIfPaid();
 	}
 
-	void _SetRemoveAdsPaid () {
+	void HideRemoveAdsIfPaid () {
 		var g = GameObject.Find("Button - 1 Remove Ads");
 		if(g && GameManager.instance.removeAds){
 			g.SetActive(false);

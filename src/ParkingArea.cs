@@ -31,10 +31,10 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 	
 	public float winningAcc = 75f;
 	
-	private float a;
-	private float b;
-	private float aa;
-	private float bb;
+	private float distanceSlope;
+	private float distanceOffset;
+	private float angleSlope;
+	private float angleOffset;
 
 	private Vector3 carPosition;
 	private float distance;
@@ -52,11 +52,11 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 	/// </summary>
 	private void Awake()
 	{
-		a = 100f / (minPosition - maxPosition);
-		b = -a * maxPosition;
+		distanceSlope = 100f / (minPosition - maxPosition);
+		distanceOffset = -distanceSlope * maxPosition;
 		
-		aa = 100f / (maxAngle - minAngle);
-		bb = -aa * minAngle;
+		angleSlope = 100f / (maxAngle - minAngle);
+		angleOffset = -angleSlope * minAngle;
 		
 		if(parkingAreaType != ParkingAreaTypes.collider)
 		{
@@ -204,8 +204,8 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 		angle = Vector3.Angle(vehicle.transform.forward, parkingAreaCenter.forward);
 		
 		// Angle error is taken away from distance score, e.g. 80 distance and 30 angle gives 50.
-		distanceAcc = Mathf.Clamp((int)(a * distance + b), 0, 100);
-		angleAcc = Mathf.Clamp((int)(aa * angle + bb), 0, 100);
+		distanceAcc = Mathf.Clamp((int)(distanceSlope * distance + distanceOffset), 0, 100);
+		angleAcc = Mathf.Clamp((int)(angleSlope * angle + angleOffset), 0, 100);
 		totalAcc = Mathf.Clamp(distanceAcc - angleAcc, 0, 100);
 	}
 	
