@@ -85,14 +85,14 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				var k = (Component)c.MemberwiseClone();
-				k.gameObject = copy;
-				if (k is Behaviour)
+				var clone = (Component)c.MemberwiseClone();
+				clone.gameObject = copy;
+				if (clone is Behaviour)
 				{
-					((Behaviour)k).ResetState();
+					((Behaviour)clone).ResetState();
 				}
-				copy.components.Add(k);
-				map[c] = k;
+				copy.components.Add(clone);
+				map[c] = clone;
 			}
 			foreach (Transform child in source.transform)
 			{

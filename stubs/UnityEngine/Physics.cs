@@ -203,10 +203,10 @@ namespace UnityEngine
 
 		public bool isGrounded
 		{
-			get { return GetComponentInParents().grounded; }
+			get { return RigidbodyInParents().grounded; }
 		}
 
-		Rigidbody GetComponentInParents()
+		Rigidbody RigidbodyInParents()
 		{
 			Transform t = transform;
 			while (t.GetComponent<Rigidbody>() == null)
