@@ -33,8 +33,8 @@ public static class GameScene
 		gm.musicSound = new AudioClip { name = "Music" };
 		gm.winSound = new AudioClip { name = "Win" };
 		gm.levelsContainer = Make("Levels", manager.transform, Vector3.zero).transform;
-		gm.targetTimes = new float[12];
-		for (int i = 0; i < 12; i++)
+		gm.targetTimes = new float[gm.levels];
+		for (int i = 0; i < gm.levels; i++)
 		{
 			gm.targetTimes[i] = BuildLevel(i, gm.levelsContainer);
 		}
@@ -144,7 +144,7 @@ public static class GameScene
 
 		var levels = Panel(root, "Panel - Levels", PanelAnimation.AnimationDirections.left, out gui.panelLevels);
 		gui.levelGrid = Make("Grid", levels, Vector3.zero).transform;
-		for (int i = 1; i <= 12; i++)
+		for (int i = 1; i <= gm.levels; i++)
 		{
 			var cell = Button("Button - Level " + i.ToString("00"), gui.levelGrid, gui.SelectLevel);
 			Label("Label - number", cell.transform, i.ToString());
