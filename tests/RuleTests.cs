@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules of the classes that the first commit lacked, in the game scene as the example builds it.
+/// The rules of the timer, steering, vehicle manager and clock, in the game scene as the example builds it.
 /// </summary>
 [Collection("game")]
 public class RuleTests

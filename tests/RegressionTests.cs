@@ -2,9 +2,9 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The places where the first commit's files gave a wrong result or were never reached.
+/// Faults that once gave a wrong result or left a part unreached, each run through the example.
 /// </summary>
-public class MendTests
+public class RegressionTests
 {
 	[Fact]
 	public void BackKeyWalksBackThroughTheMenus()
