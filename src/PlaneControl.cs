@@ -249,7 +249,7 @@ public class PlaneControl : BaseVehicle
         // While landed the heading point stays frozen so the plane keeps its landing direction.
         if (landed == false) // do not move heading point to make sure we always land forward (will fix some strange bug)
         {
-            Vector3 vec = transform.forward; vec.y = 0f;
+            Vector3 flatForward = transform.forward; flatForward.y = 0f;
 
 
             headingPointOffset.x = Mathf.Lerp(headingPointOffset.x, SingletonBehaviour<TouchSteering>.instance.headingPointOffset.x * horizontalRotForce, Time.deltaTime * 2f);
@@ -269,7 +269,7 @@ public class PlaneControl : BaseVehicle
             
             // Heading point is built in a yaw-only frame from the flattened forward so pitch and
             // roll do not skew the offset.
-            virtualHeadingPoint = transform.position + (Quaternion.LookRotation(vec.normalized, Vector3.up) * headingPointOffset);
+            virtualHeadingPoint = transform.position + (Quaternion.LookRotation(flatForward.normalized, Vector3.up) * headingPointOffset);
 
 
             if (grounded && !SingletonBehaviour<TouchSteering>.instance.steering)

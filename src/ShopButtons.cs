@@ -63,11 +63,11 @@ public class ShopButtons : MonoBehaviour
 		}
 	}
 	
-    void OnPurchaseCompleted(bool succeded, string product)
+    void OnPurchaseCompleted(bool succeded, string productId)
     {
 		if(succeded == true)
 		{
-        	SingletonBehaviour<ShopController>.instance.ConsumeProduct(product);
+        	SingletonBehaviour<ShopController>.instance.ConsumeProduct(productId);
 		}
     }
 }
